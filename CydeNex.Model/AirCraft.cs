@@ -1,17 +1,16 @@
 namespace CydeNex.Model
 {
     /// <summary>
-    /// The flight controller's state as the window shows it: live values (0x80), settings (0x85) and error flags (0x8F).
+    /// The flight controller's state as the window shows it: live values (0x80), settings and air type (0x85) and error
+    /// flags (0x8F).
     /// </summary>
-    public class AirCraft : NotifyObject
+    public class AirCraft : SettingValues
     {
         private short _pitch, _roll, _yaw, _alt;
         private ushort _ch1, _ch2, _ch3, _ch4, _ch5, _ch6, _ch7, _ch8;
         private double _lat, _lng;
         private float _voltage;
-        private byte _num, _flyStatus;
-        private byte _sensitivity, _attitudeSensitivity, _airType, _batteryType, _flyHeight;
-        private byte _warningVoltage, _landingVoltage, _returnHeight, _returnSpeed;
+        private byte _num, _flyStatus, _airType;
         private byte _error01, _error02, _error03, _error04;
 
         public short Pitch { get { return _pitch; } set { Set(ref _pitch, value); } }
@@ -32,15 +31,7 @@ namespace CydeNex.Model
         public float Voltage { get { return _voltage; } set { Set(ref _voltage, value); } }
         public byte FlyStatus { get { return _flyStatus; } set { Set(ref _flyStatus, value); } }
 
-        public byte Sensitivity { get { return _sensitivity; } set { Set(ref _sensitivity, value); } }
-        public byte AttitudeSensitivity { get { return _attitudeSensitivity; } set { Set(ref _attitudeSensitivity, value); } }
         public byte AirType { get { return _airType; } set { Set(ref _airType, value); } }
-        public byte BatteryType { get { return _batteryType; } set { Set(ref _batteryType, value); } }
-        public byte FlyHeight { get { return _flyHeight; } set { Set(ref _flyHeight, value); } }
-        public byte WarningVoltage { get { return _warningVoltage; } set { Set(ref _warningVoltage, value); } }
-        public byte LandingVoltage { get { return _landingVoltage; } set { Set(ref _landingVoltage, value); } }
-        public byte ReturnHeight { get { return _returnHeight; } set { Set(ref _returnHeight, value); } }
-        public byte ReturnSpeed { get { return _returnSpeed; } set { Set(ref _returnSpeed, value); } }
 
         public byte Error01 { get { return _error01; } set { Set(ref _error01, value); } }
         public byte Error02 { get { return _error02; } set { Set(ref _error02, value); } }

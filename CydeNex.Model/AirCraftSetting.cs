@@ -6,21 +6,11 @@ namespace CydeNex.Model
     /// The settings as edited in the window: each change* method of MainWindow sends one of them, ChangeAirType sends Airtype,
     /// and the upgrade loads the file at FilePath.
     /// </summary>
-    public class AirCraftSetting : NotifyObject
+    public class AirCraftSetting : SettingValues
     {
-        private byte _sensitivity, _attitudeSensitivity, _batteryType, _flyHeight;
-        private byte _warningVoltage, _landingVoltage, _returnHeight, _returnSpeed;
         private AirTypes _airtype;
         private string _filePath;
 
-        public byte Sensitivity { get { return _sensitivity; } set { Set(ref _sensitivity, value); } }
-        public byte AttitudeSensitivity { get { return _attitudeSensitivity; } set { Set(ref _attitudeSensitivity, value); } }
-        public byte BatteryType { get { return _batteryType; } set { Set(ref _batteryType, value); } }
-        public byte FlyHeight { get { return _flyHeight; } set { Set(ref _flyHeight, value); } }
-        public byte WarningVoltage { get { return _warningVoltage; } set { Set(ref _warningVoltage, value); } }
-        public byte LandingVoltage { get { return _landingVoltage; } set { Set(ref _landingVoltage, value); } }
-        public byte ReturnHeight { get { return _returnHeight; } set { Set(ref _returnHeight, value); } }
-        public byte ReturnSpeed { get { return _returnSpeed; } set { Set(ref _returnSpeed, value); } }
         public AirTypes Airtype { get { return _airtype; } set { Set(ref _airtype, value); } }
         public string FilePath { get { return _filePath; } set { Set(ref _filePath, value); } }
     }

@@ -1,4 +1,5 @@
 using CydeNex.Service.Impl;
+using CydeNex.Service.Utils;
 using Xunit;
 
 namespace CydeNex.Tests;
@@ -8,7 +9,7 @@ namespace CydeNex.Tests;
 /// </summary>
 public class UpgradeTests
 {
-    static void Upgrade(Link link, string path, Action<Service.Utils.MessageResult> check)
+    static void Upgrade(Link link, string path, Action<MessageResult> check)
     {
         link.Send(DataProcess.getCmdBuffer(0x06));
         Assert.Equal(0x86, link.Next().Cmd);
