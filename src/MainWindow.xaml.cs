@@ -218,11 +218,10 @@ namespace CydeNex.UI {
                 INIOperation.INIWriteValue(sPath, "setting", "com", comname);
                 INIOperation.INIWriteValue(sPath, "setting", "baud", baudrate);
 
-                _dataprocess.ConnectToDevice(comname, baudrate);
+                if (!_dataprocess.ConnectToDevice(comname, baudrate)) return;
                 ToggleFlyout(0);
                 string connectedSuccessText = Application.Current.FindResource("str_com_success").ToString();
-                // The success message and the connected state are shown without checking any
-                // result from ConnectToDevice.
+                // The success message and the connected state are shown only once the port is open.
                 MessageBox.Show(connectedSuccessText);
                 this.comConnectedChange(true);
 
@@ -265,9 +264,9 @@ namespace CydeNex.UI {
             //等待machine ready
             Thread newthead = new Thread(() => {
                 // Blocks until the device answers the 0x06 upgrade request with 0x86, which sets
-                // this event. If 0x86 never arrives, this thread waits forever and the upgrade
-                // button stays disabled. Because the event is auto-reset, each 0x86 releases
-                // exactly one waiter.
+                // this event. If 0x86 never arrives, this thread waits until the window closes,
+                // which ends it, and the upgrade button stays disabled. Because the event is
+                // auto-reset, each 0x86 releases exactly one waiter.
                 wait.WaitOne();
                 // Gives the device three seconds after its ready reply before anything is sent,
                 // and only then is the standard command traffic paused.
@@ -304,6 +303,7 @@ namespace CydeNex.UI {
                 }));
 
             });
+            newthead.IsBackground = true;
             newthead.Start();
         }
 

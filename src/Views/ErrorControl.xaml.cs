@@ -90,9 +90,9 @@ namespace CydeNex.UI.Views
             if (sender != null && sender is ErrorControl)
             {
                 ErrorControl ec = sender as ErrorControl;
-                // The image binding is not re-evaluated here; the new mask shows from the next
-                // ErrorValue change.
+                // The image binding is re-evaluated here, so the new mask shows at once.
                 ec.mimgconvert.SetComb(ec.Position);
+                ec.img_status.GetBindingExpression(System.Windows.Controls.Image.SourceProperty)?.UpdateTarget();
                 
             }
         }

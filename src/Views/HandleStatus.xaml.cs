@@ -19,11 +19,11 @@ namespace CydeNex.UI.Views
         public Slider sl_Right;
         public Handle hd_handler;
         public static readonly DependencyProperty VerticalValueProperty =
-            DependencyProperty.Register("VerticalValue", typeof(byte), typeof(HandleStatus), 
-            new PropertyMetadata((byte)0x00, onVValueChanged));
+            DependencyProperty.Register("VerticalValue", typeof(sbyte), typeof(HandleStatus), 
+            new PropertyMetadata((sbyte)0x00, onVValueChanged));
         public static readonly DependencyProperty HorzontalValueProperty =
-            DependencyProperty.Register("HorzontalValue", typeof(byte), typeof(HandleStatus),
-            new PropertyMetadata((byte)0x00, onHValueChanged));
+            DependencyProperty.Register("HorzontalValue", typeof(sbyte), typeof(HandleStatus),
+            new PropertyMetadata((sbyte)0x00, onHValueChanged));
         public sbyte VerticalValue
         {
             get { return (sbyte)this.GetValue(VerticalValueProperty); }

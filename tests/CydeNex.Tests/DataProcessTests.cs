@@ -105,7 +105,7 @@ public class DataProcessTests
     public void APortThatCannotOpenLeavesTheLinkClosed()
     {
         var data = DataProcess.GetInstance();
-        data.ConnectToDevice("/nonexistent/port", "57600");
+        Assert.False(data.ConnectToDevice("/nonexistent/port", "57600"));
         byte[] read = DataProcess.getCmdBuffer(0x05);
         data.SendDate(read, 0, read.Length);
     }

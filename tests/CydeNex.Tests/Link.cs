@@ -39,7 +39,7 @@ public sealed class Link : IDisposable
         }
         Data.OnRecivedStandCmd += OnFrame;
         Data.OnRecivedUpdateCmd += OnStep;
-        Data.ConnectToDevice(Path.Combine(Dir, "A"), "57600");
+        Assert.True(Data.ConnectToDevice(Path.Combine(Dir, "A"), "57600"));
     }
 
     Process Start(string file, string arguments)
