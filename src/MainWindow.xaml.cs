@@ -227,7 +227,7 @@ namespace CydeNex.UI {
 
                 //发送一次读数据请求
                 byte[] buffer1 = DataProcess.getCmdBuffer(0x05);
-                _dataprocess.SendDate(buffer1, 0, buffer1.Length);
+                _dataprocess.SendData(buffer1, 0, buffer1.Length);
             }
         }
 
@@ -258,7 +258,7 @@ namespace CydeNex.UI {
 
             //发送升级请求
             byte[] buffer = DataProcess.getCmdBuffer(0x06);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
             Console.WriteLine("Send 0x06 Cmd!");
 
             //等待machine ready
@@ -278,7 +278,7 @@ namespace CydeNex.UI {
 
                 // The single bytes 0x31 and 0x34 are sent raw, not wrapped by getCmdBuffer.
                 byte[] buffer1 = { 0x31 };
-                _dataprocess.SendDate(buffer1, 0, 1);
+                _dataprocess.SendData(buffer1, 0, 1);
 
                 //开始发送----------
                 Console.WriteLine("******begin******");
@@ -291,7 +291,7 @@ namespace CydeNex.UI {
                     MessageBox.Show(Application.Current.FindResource("str_upgrade_success").ToString());
                     //通知设备进入运行态
                     byte[] buffer2 = { 0x34 };
-                    _dataprocess.SendDate(buffer2, 0, 1);
+                    _dataprocess.SendData(buffer2, 0, 1);
                 } else {
                     MessageBox.Show(Application.Current.FindResource("str_error_info").ToString()+result.Massage);
                 }
@@ -311,28 +311,28 @@ namespace CydeNex.UI {
             // Reads Children.Airtype, which is a different member from the AirType that the 0x85
             // reply fills in.
             byte[] buffer = DataProcess.getCmdBuffer(0x04,(byte)_aircraft.Children.Airtype);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
         }
 
         private void changeAttitudeSensitivity() {
             byte[] buffer = DataProcess.getCmdBuffer(0x02, _aircraft.Children.AttitudeSensitivity);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
         }
 
         private void changeBatteryType() {
             byte[] buffer = DataProcess.getCmdBuffer(0x03, _aircraft.Children.BatteryType);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
         }
 
         //修改灵敏度
         private void changeSensitivity() {
             byte[] buffer = DataProcess.getCmdBuffer(0x01, _aircraft.Children.Sensitivity);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
         }
 
         private void OnClickRefresh(object sender, EventArgs e) {
             byte[] buffer = DataProcess.getCmdBuffer(0x05);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
         }
 
         private void WindowClose(object sender, EventArgs e) {
@@ -348,7 +348,7 @@ namespace CydeNex.UI {
             if (tabControl != null) {
                 if (tabControl.SelectedIndex == 0) {//如果选择运行状态
                     byte[] buffer = DataProcess.getCmdBuffer(0x05);
-                    _dataprocess.SendDate(buffer, 0, buffer.Length);
+                    _dataprocess.SendData(buffer, 0, buffer.Length);
                 }
             }    
         }
@@ -387,31 +387,31 @@ namespace CydeNex.UI {
         //修改回航高度
         private void changeReturnHeight() {
             byte[] buffer = DataProcess.getCmdBuffer(0x0C, _aircraft.Children.ReturnHeight);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
         }
 
         //修改回航速度
         private void changeReturnSpeed() {
             byte[] buffer = DataProcess.getCmdBuffer(0x0D, _aircraft.Children.ReturnSpeed);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
         }
 
         //修改预警电压
         private void changeWarningVoltage() {
             byte[] buffer = DataProcess.getCmdBuffer(0x0A, _aircraft.Children.WarningVoltage);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
         }
 
         //修改降落电压
         private void changeLandingVoltage() {
             byte[] buffer = DataProcess.getCmdBuffer(0x0B, _aircraft.Children.LandingVoltage);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
         }
 
         //修改飞行高度
         private void changeFlyHeight() {
             byte[] buffer = DataProcess.getCmdBuffer(0x09, _aircraft.Children.FlyHeight);
-            _dataprocess.SendDate(buffer, 0, buffer.Length);
+            _dataprocess.SendData(buffer, 0, buffer.Length);
         }
     }
 }

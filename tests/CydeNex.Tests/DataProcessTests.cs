@@ -107,6 +107,6 @@ public class DataProcessTests
         var data = DataProcess.GetInstance();
         Assert.False(data.ConnectToDevice("/nonexistent/port", "57600"));
         byte[] read = DataProcess.getCmdBuffer(0x05);
-        data.SendDate(read, 0, read.Length);
+        data.SendData(read, 0, read.Length);
     }
 }

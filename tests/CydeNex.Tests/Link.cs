@@ -53,7 +53,7 @@ public sealed class Link : IDisposable
 
     void OnStep(object? sender, OnRecivedUpdateCmdEventArgs e) => Steps.Add(e);
 
-    public void Send(params byte[] bytes) => Data.SendDate(bytes, 0, bytes.Length);
+    public void Send(params byte[] bytes) => Data.SendData(bytes, 0, bytes.Length);
 
     public CydeNexStandData Next()
     {
