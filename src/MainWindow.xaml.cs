@@ -293,7 +293,7 @@ namespace CydeNex.UI {
                     byte[] buffer2 = { 0x34 };
                     _dataprocess.SendData(buffer2, 0, 1);
                 } else {
-                    MessageBox.Show(Application.Current.FindResource("str_error_info").ToString()+result.Massage);
+                    MessageBox.Show(Application.Current.FindResource("str_error_info").ToString()+result.Message);
                 }
 
                 _dataprocess.ResumeStandWork();

@@ -1,11 +1,11 @@
 namespace CydeNex.Service.Utils
 {
     /// <summary>
-    /// The outcome of an operation: Status true on success, else Massage says why.
+    /// The outcome of an operation: Status true on success, else Message says why.
     /// </summary>
     public class MessageResult
     {
         public bool Status { get; set; }
-        public string Massage { get; set; }
+        public string Message { get; set; }
     }
 }

@@ -31,7 +31,7 @@ public class UpgradeTests
         string path = Path.Combine(link.Dir, "fw.bin");
         File.WriteAllBytes(path, firmware);
 
-        Upgrade(link, path, result => Assert.True(result.Status, result.Massage));
+        Upgrade(link, path, result => Assert.True(result.Status, result.Message));
 
         Assert.Equal(firmware, File.ReadAllBytes(Path.Combine(link.OutDir, "fw.bin")));
         Assert.Equal(["1 3 0", "2 3 1", "2 3 2", "2 3 3", "3", "4"],
@@ -45,7 +45,7 @@ public class UpgradeTests
         Upgrade(link, Path.Combine(link.Dir, "none.bin"), result =>
         {
             Assert.False(result.Status);
-            Assert.Contains("none.bin", result.Massage);
+            Assert.Contains("none.bin", result.Message);
         });
         Assert.Empty(link.Steps);
     }
