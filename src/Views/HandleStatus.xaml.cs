@@ -48,12 +48,10 @@ namespace CydeNex.UI.Views
 
         private static void onVValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            UserControl uc = d as HandleStatus;
         }
 
         private static void onHValueChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            UserControl uc = d as HandleStatus;
         }
     }
 }
