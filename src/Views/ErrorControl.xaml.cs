@@ -42,10 +42,7 @@ namespace CydeNex.UI.Views
             throw new NotImplementedException();
         }
     }
-}
 
-namespace CydeNex.UI.Views
-{
     /// <summary>
     /// ErrorControl.xaml 的交互逻辑
     /// </summary>
