@@ -1,4 +1,4 @@
 using System.Windows;
 
-public partial class resources_icons_xaml : ResourceDictionary {
+public partial class Icons : ResourceDictionary {
 }
